@@ -8,6 +8,7 @@ using System;
 
 public class Scoring : MonoBehaviour
 {
+    public string highscoresUrl = "http://easyhighscores.com/api/addreturn/YOUR_API_KEY/";
 
     [System.Serializable]
     public class Score {
@@ -40,7 +41,7 @@ public class Scoring : MonoBehaviour
 
     IEnumerator SubmitScore(float score, Text highscores)
     {
-        string webString = "http://easyhighscores.com/api/addreturn/YOUR_API_KEY/";
+        string webString = highscoresUrl;
         // The dash is the separator between score and name in the URL, so the name must not
         // contain one. For example "12.5-1a2b.3c4d...".
         string tempName = System.Guid.NewGuid().ToString().Replace('-', '.'); //fix . --> - bug with URL

@@ -1,0 +1,88 @@
+// The start: does the Unity editor's part. It sets up the one scene in code, as the scene file would,
+// and runs frames from typed lines: the keys held (W A S D E R Escape), then optionally how many frames.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Example
+{
+    public static string highscoresUrl = "http://127.0.0.1:5080/api/addreturn/YOUR_API_KEY/";
+
+    public static void Scene()
+    {
+        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+        cam.AddComponent<Camera>();
+        cam.transform.position = new Vector3(0, 20, -20);
+
+        Text board = new GameObject("Highscores").AddComponent<Text>();
+        board.text = "HIGH SCORES";
+        Scoring scoring = new GameObject("Scoring").AddComponent<Scoring>();
+        scoring.highscoresUrl = highscoresUrl;
+
+        GameObject player = new GameObject("Player") { tag = "Player" };
+        player.AddComponent<Rigidbody>();
+        player.AddComponent<Collider>();
+        player.AddComponent<Animator>();
+        player.AddComponent<AudioSource>();
+        PlayerControl control = player.AddComponent<PlayerControl>();
+        control.moveSpeed = 10;
+        control.stealRadius = 2;
+        control.pickup = new AudioClip { name = "pickup" };
+        OxygenManagement oxygen = player.AddComponent<OxygenManagement>();
+        oxygen.maxOxygen = 30;
+        oxygen.scoring = scoring;
+        oxygen.highscores = board;
+        player.AddComponent<WorldGeneration>().restrictNearbySpawningEnemiesDst = 30;
+
+        // the templates that the world is generated from
+        Transform world = new GameObject("World Objects").transform;
+        Template("Oxygen Tank", "Oxygen", world).isTrigger = true;
+        Template("Innocent", "Innocent", world);
+        Template("Enemy", "Enemy", world).gameObject.AddComponent<EnemyWanderAI>();
+        Template("Rock", "Untagged", world);
+
+        GameObject sign = new GameObject("Sign");
+        sign.transform.position = new Vector3(0, 3, 10);
+        sign.AddComponent<TextHover>();
+    }
+
+    static Collider Template(string name, string tag, Transform world)
+    {
+        GameObject template = new GameObject(name) { tag = tag };
+        template.SetActive(false);
+        template.transform.SetParent(world);
+        return template.AddComponent<Collider>();
+    }
+
+    public static void Main(string[] args)
+    {
+        if (args.Length > 0) { highscoresUrl = args[0]; }
+        SceneManager.scenes.Add(Scene);
+        SceneManager.LoadScene(0);
+        Host.Frame();
+
+        string line;
+        while (!Host.quit && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int frames = words.Length > 0 && int.TryParse(words[^1], out frames) ? frames : 1;
+            Host.keys = words.Where(w => !int.TryParse(w, out _)).Select(w => Enum.Parse<KeyCode>(w, true)).ToHashSet();
+            for (int i = 0; i < frames && !Host.quit; i++) { Host.Frame(); }
+
+            PlayerControl player = UnityEngine.Object.FindObjectOfType<PlayerControl>();
+            if (player)
+            {
+                Vector3 p = player.transform.position;
+                Console.WriteLine($"{Time.time:0.00}s: player at ({p.x:0.00}, {p.y:0.00}, {p.z:0.00}), {player.GetComponent<Animator>().state}, "
+                    + $"footsteps {(player.GetComponent<AudioSource>().isPlaying ? "on" : "off")}, "
+                    + $"{Host.objects.Count(g => g.layer == 9 && g.activeSelf)} world objects");
+            }
+            else
+            {
+                Console.WriteLine(GameObject.Find("Highscores").GetComponent<Text>().text);
+            }
+        }
+    }
+}
