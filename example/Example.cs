@@ -39,7 +39,7 @@ public static class Example
         // the templates that the world is generated from
         Transform world = new GameObject("World Objects").transform;
         Template("Oxygen Tank", "Oxygen", world).isTrigger = true;
-        Template("Innocent", "Innocent", world);
+        Template("Innocent", "Innocent", world).gameObject.AddComponent<Follower>();
         Template("Enemy", "Enemy", world).gameObject.AddComponent<EnemyWanderAI>();
         Template("Rock", "Untagged", world);
 

@@ -115,6 +115,20 @@ public class GameTests
     }
 
     [Fact]
+    public void StealingTakesTheNearInnocentsPack()
+    {
+        PlayerControl player = Load();
+        Run(20);
+        GameObject far = Place(1, 3), near = Place(1, 1.5f);
+        Run(0.02f, KeyCode.E);
+        Assert.False(near);
+        Assert.True(far);
+        Assert.Equal("steal", player.GetComponent<Animator>().state);
+        Run(15);
+        Assert.True(player);
+    }
+
+    [Fact]
     public void EscapeQuits()
     {
         Load();
