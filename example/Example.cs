@@ -1,5 +1,4 @@
-// The start: does the Unity editor's part. It sets up the one scene in code, as the scene file would,
-// and runs frames from typed lines: the keys held (W A S D E R Escape), then optionally how many frames.
+// The start, in the Unity editor's place: the one scene set up in code, and frames run from typed keys.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -12,9 +11,7 @@ public static class Example
 
     public static void Scene()
     {
-        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.AddComponent<Camera>();
-        cam.transform.position = new Vector3(0, 20, -20);
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 20, -20);
 
         Text board = new GameObject("Highscores").AddComponent<Text>();
         board.text = "HIGH SCORES";
@@ -43,9 +40,7 @@ public static class Example
         Template("Enemy", "Enemy", world).gameObject.AddComponent<EnemyWanderAI>();
         Template("Rock", "Untagged", world);
 
-        GameObject sign = new GameObject("Sign");
-        sign.transform.position = new Vector3(0, 3, 10);
-        sign.AddComponent<TextHover>();
+        new GameObject("Sign").AddComponent<TextHover>().transform.position = new Vector3(0, 3, 10);
     }
 
     static Collider Template(string name, string tag, Transform world)
@@ -72,17 +67,10 @@ public static class Example
             for (int i = 0; i < frames && !Host.quit; i++) { Host.Frame(); }
 
             PlayerControl player = UnityEngine.Object.FindObjectOfType<PlayerControl>();
-            if (player)
-            {
-                Vector3 p = player.transform.position;
-                Console.WriteLine($"{Time.time:0.00}s: player at ({p.x:0.00}, {p.y:0.00}, {p.z:0.00}), {player.GetComponent<Animator>().state}, "
-                    + $"footsteps {(player.GetComponent<AudioSource>().isPlaying ? "on" : "off")}, "
-                    + $"{Host.objects.Count(g => g.layer == 9 && g.activeSelf)} world objects");
-            }
-            else
-            {
-                Console.WriteLine(GameObject.Find("Highscores").GetComponent<Text>().text);
-            }
+            Vector3 p = player ? player.transform.position : Vector3.zero;
+            Console.WriteLine(player ? $"{Time.time:0.00}s: player at ({p.x:0.00}, {p.z:0.00}), {player.GetComponent<Animator>().state}, footsteps "
+                + $"{(player.GetComponent<AudioSource>().isPlaying ? "on" : "off")}, {Host.objects.Count(g => g.layer == 9 && g.activeSelf)} world objects"
+                : GameObject.Find("Highscores").GetComponent<Text>().text);
         }
     }
 }

@@ -1,7 +1,12 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // the tests share the one scene
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,7 +14,7 @@ using Xunit;
 public class GameTests
 {
     // the example's scene, the player at the origin
-    internal static PlayerControl Load()
+    static PlayerControl Load()
     {
         if (SceneManager.scenes.Count == 0) { SceneManager.scenes.Add(Example.Scene); }
         SceneManager.LoadScene(0);
@@ -17,14 +22,14 @@ public class GameTests
         return Object.FindObjectOfType<PlayerControl>();
     }
 
-    internal static void Run(float seconds, params KeyCode[] keys)
+    static void Run(float seconds, params KeyCode[] keys)
     {
         Host.keys = keys.ToHashSet();
-        for (int i = 0; i < System.MathF.Round(seconds / Time.deltaTime); i++) { Host.Frame(); }
+        for (int i = 0; i < MathF.Round(seconds / Time.deltaTime); i++) { Host.Frame(); }
     }
 
     // a clone of a template (0 tank, 1 innocent, 2 enemy) at x
-    internal static GameObject Place(int template, float x)
+    static GameObject Place(int template, float x)
     {
         GameObject clone = Object.Instantiate(GameObject.Find("World Objects").transform.GetChild(template).gameObject,
             new Vector3(x, 0, 0), Quaternion.identity);
@@ -38,7 +43,7 @@ public class GameTests
         PlayerControl player = Load();
         Run(1, KeyCode.W, KeyCode.D);
         Transform t = player.transform;
-        Assert.Equal(new Vector3(1, 0, 1) * (9 / System.MathF.Sqrt(2)), t.position, (a, b) => Vector3.Distance(a, b) < 0.01f);
+        Assert.Equal(new Vector3(1, 0, 1) * (9 / MathF.Sqrt(2)), t.position, (a, b) => Vector3.Distance(a, b) < 0.01f);
         Assert.Equal(Quaternion.LookRotation(new Vector3(1, 0, 1)).y, t.rotation.y, 0.001f);
         Assert.Equal("walk", player.GetComponent<Animator>().state);
         Assert.True(player.GetComponent<AudioSource>().isPlaying);
@@ -94,7 +99,7 @@ public class GameTests
 
     static GameObject[] Clones() => Host.objects.Where(g => g.activeSelf && g.GetComponent<Collider>() && g.tag != "Player").ToArray();
 
-    static int Cell(float at) => (int)System.MathF.Round(at / 160);
+    static int Cell(float at) => (int)MathF.Round(at / 160);
 
     [Fact]
     public void TheWorldIsGeneratedAroundThePlayer()
@@ -134,6 +139,49 @@ public class GameTests
         Load();
         Run(0.02f, KeyCode.Escape);
         Assert.True(Host.quit);
-        Host.quit = false;
+    }
+
+    const string Service = "http://127.0.0.1:5081/api/addreturn/";
+
+    static GameTests() => HighScores.Start("http://127.0.0.1:5081/");
+
+    // dies on an enemy, with the scores sent to url; the board shows in the next frame
+    string Die(string url)
+    {
+        Example.highscoresUrl = url;
+        TouchingAnEnemyKills();
+        Run(0.02f);
+        return GameObject.Find("Highscores").GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void BelowTheTopFiveThePlayersScoreFollows()
+    {
+        foreach (string entry in new[] { "100-a", "abc-b", "300-c", "500-d", "200-e", "400-f" })
+        {
+            new HttpClient().GetStringAsync(Service + "two/" + entry).Wait();
+        }
+        string[] board = Die(Service + "two/").Split('\n');
+        Assert.Equal(new[] { "HIGH SCORES", "500", "400", "300", "200", "100", "..." }, board[..7]);
+        Assert.Matches(@"^[\d.]+  <-- You!$", board[7]);
+    }
+
+    [Fact]
+    public void WithNoServiceTheErrorIsLogged()
+    {
+        TextWriter console = Console.Out, log = new StringWriter();
+        Console.SetOut(log);
+        Assert.Equal("HIGH SCORES", Die("http://127.0.0.1:5089/"));
+        Console.SetOut(console);
+        Assert.Contains("127.0.0.1:5089", log.ToString());
+    }
+
+    [Fact]
+    public void ADeathPutsTheScoreOnTheBoardAndRLoadsTheSceneAgain()
+    {
+        Assert.Matches(@"^HIGH SCORES\n[\d.]+  <-- You!$", Die(Service + "one/"));
+        Run(0.02f, KeyCode.R);
+        Assert.True(Object.FindObjectOfType<PlayerControl>());
+        Assert.Equal("HIGH SCORES", GameObject.Find("Highscores").GetComponent<Text>().text);
     }
 }

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
 
-// The host's side, the editor's part: the scene's objects, the keys held and one call a frame.
+// the host's side: the scene, the keys held and one call a frame
 public static class Host
 {
     public static List<GameObject> objects = new();
@@ -36,7 +36,14 @@ public static class Host
             if (!routine.MoveNext()) { coroutines.Remove(routine); }
         }
         lastKeys = new HashSet<KeyCode>(keys);
-        if (SceneManager.loading >= 0) { Load(); }
+        if (SceneManager.loading >= 0)
+        {
+            objects.Clear();
+            coroutines.Clear();
+            levelLoaded = Time.time;
+            SceneManager.scenes[SceneManager.active = SceneManager.loading]();
+            SceneManager.loading = -1;
+        }
     }
 
     // the live components of active objects
@@ -64,15 +71,6 @@ public static class Host
                 else { rb.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = other.gameObject }); }
             }
         }
-    }
-
-    static void Load()
-    {
-        objects.Clear();
-        coroutines.Clear();
-        levelLoaded = Time.time;
-        SceneManager.scenes[SceneManager.active = SceneManager.loading]();
-        SceneManager.loading = -1;
     }
 }
 

@@ -7,7 +7,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static List<System.Action> scenes = new List<System.Action>(); // the build's scene set-ups, by index
+        public static List<System.Action> scenes = new(); // the build's scene set-ups, by index
         internal static int loading = -1, active;
 
         // the scene loads at the end of the frame

@@ -68,13 +68,8 @@ public class GameObject : Object
 
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-    public void SendMessage(string methodName, object value = null)
-    {
-        foreach (Component c in components.ToArray())
-        {
-            Host.Call(c, methodName, value == null ? new object[0] : new[] { value });
-        }
-    }
+    public void SendMessage(string methodName, object value = null) =>
+        components.ToList().ForEach(c => Host.Call(c, methodName, value == null ? [] : [value]));
 
     // active objects only
     public static GameObject Find(string name) => Host.objects.Find(g => g.active && g.name == name);
@@ -100,7 +95,7 @@ public class MonoBehaviour : Component
     }
 }
 
-// positions and rotations are the world's; parents only hold their children
+// world positions; a parent only holds its children
 public class Transform : Component
 {
     public Vector3 position;
