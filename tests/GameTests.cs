@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -155,11 +156,11 @@ public class GameTests
     }
 
     [Fact]
-    public void BelowTheTopFiveThePlayersScoreFollows()
+    public async Task BelowTheTopFiveThePlayersScoreFollows()
     {
         foreach (string entry in new[] { "100-a", "abc-b", "300-c", "500-d", "200-e", "400-f" })
         {
-            new HttpClient().GetStringAsync(Service + "two/" + entry).Wait();
+            await new HttpClient().GetStringAsync(Service + "two/" + entry);
         }
         string[] board = Die(Service + "two/").Split('\n');
         Assert.Equal(new[] { "HIGH SCORES", "500", "400", "300", "200", "100", "..." }, board[..7]);
