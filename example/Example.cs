@@ -26,7 +26,7 @@ public static class Example
         PlayerControl control = player.AddComponent<PlayerControl>();
         control.moveSpeed = 10;
         control.stealRadius = 2;
-        control.pickup = new AudioClip { name = "pickup" };
+        control.pickup = new AudioClip();
         OxygenManagement oxygen = player.AddComponent<OxygenManagement>();
         oxygen.maxOxygen = 30;
         oxygen.scoring = scoring;

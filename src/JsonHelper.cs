@@ -5,8 +5,7 @@ public static class JsonHelper
     // reads the {"Items": [...]} wrapper, as JsonUtility cannot read a top-level array
     public static T[] FromJson<T>(string json)
     {
-        Wrapper<T> wrapper = JsonUtility.FromJson<Wrapper<T>>(json);
-        return wrapper.Items;
+        return JsonUtility.FromJson<Wrapper<T>>(json).Items;
     }
 
     [System.Serializable]

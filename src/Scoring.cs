@@ -52,10 +52,10 @@ public class Scoring : MonoBehaviour
         webString += tempName;
 
         //post highscore, then get list
-        UnityWebRequest www = UnityWebRequest.Get(webString);
+        using UnityWebRequest www = UnityWebRequest.Get(webString);
         yield return www.SendWebRequest();
 
-        if(www.isNetworkError) { //connection error
+        if(www.isNetworkError || www.isHttpError) { //connection or HTTP error
             Debug.Log(www.error);
         }
         else { //connected successfully

@@ -4,11 +4,11 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking;
 
-public class UnityWebRequest
+public class UnityWebRequest : System.IDisposable
 {
     static readonly HttpClient client = new();
     string url;
-    public bool isNetworkError;
+    public bool isNetworkError, isHttpError;
     public string error;
     public DownloadHandler downloadHandler = new();
 
@@ -19,14 +19,18 @@ public class UnityWebRequest
     {
         try
         {
-            downloadHandler.text = await (await client.GetAsync(url)).Content.ReadAsStringAsync();
+            HttpResponseMessage response = await client.GetAsync(url);
+            downloadHandler.text = await response.Content.ReadAsStringAsync();
+            response.EnsureSuccessStatusCode();
         }
         catch (HttpRequestException e)
         {
-            isNetworkError = true;
+            isHttpError = !(isNetworkError = e.StatusCode == null);
             error = e.Message;
         }
     }
+
+    public void Dispose() { }
 }
 
 public class DownloadHandler { public string text; }
