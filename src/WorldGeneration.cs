@@ -64,35 +64,35 @@ public class WorldGeneration : MonoBehaviour
         string p_n = addPoints(gridPoint, "0,1");
 
         //NORTHEAST
-        string p_an = addPoints(gridPoint, "1,1");
+        string p_ne = addPoints(gridPoint, "1,1");
 
         //EAST
-        string p_a = addPoints(gridPoint, "1,0");
+        string p_e = addPoints(gridPoint, "1,0");
 
         //SOUTHEAST
-        string p_as = addPoints(gridPoint, "1,-1");
+        string p_se = addPoints(gridPoint, "1,-1");
 
         //SOUTH
         string p_s = addPoints(gridPoint, "0,-1");
 
         //SOUTHWEST
-        string p_bs = addPoints(gridPoint, "-1,-1");
+        string p_sw = addPoints(gridPoint, "-1,-1");
 
         //WEST
-        string p_b = addPoints(gridPoint, "-1,0");
+        string p_w = addPoints(gridPoint, "-1,0");
 
         //NORTHWEST
-        string p_bn = addPoints(gridPoint, "-1,1");
+        string p_nw = addPoints(gridPoint, "-1,1");
 
         List<string> outerPoints = new List<string>();
         outerPoints.Add(p_n);
-        outerPoints.Add(p_an);
-        outerPoints.Add(p_a);
-        outerPoints.Add(p_as);
+        outerPoints.Add(p_ne);
+        outerPoints.Add(p_e);
+        outerPoints.Add(p_se);
         outerPoints.Add(p_s);
-        outerPoints.Add(p_bs);
-        outerPoints.Add(p_b);
-        outerPoints.Add(p_bn);
+        outerPoints.Add(p_sw);
+        outerPoints.Add(p_w);
+        outerPoints.Add(p_nw);
 
         foreach (string outerPoint in outerPoints){
             if (!map.Contains(outerPoint)){
