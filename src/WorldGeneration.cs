@@ -112,8 +112,8 @@ public class WorldGeneration : MonoBehaviour
     private string vector3ToMap(Vector3 point){
         // Cells are gridSize × 2 wide (160 by default). The cast truncates toward zero, so x = 250
         // → 1.56 → 1 and x = -100 → -0.63 → 0, which makes cell 0 span -160..160.
-        int gridX = (int)(point.x /= (gridSize * 2));
-        int gridZ = (int)(point.z /= (gridSize * 2));
+        int gridX = (int)(point.x / (gridSize * 2));
+        int gridZ = (int)(point.z / (gridSize * 2));
         return gridX + "," + gridZ;
     }
 
@@ -152,7 +152,7 @@ public class WorldGeneration : MonoBehaviour
             || (spawn.GetComponent<EnemyWanderAI>()
             && Vector3.Distance(point, transform.position)
             > restrictNearbySpawningEnemiesDst)) {
-            GameObject thisWorldObj = Instantiate(spawn, point, spawn.transform.rotation) as GameObject;
+            GameObject thisWorldObj = Instantiate(spawn, point, spawn.transform.rotation);
             thisWorldObj.transform.Rotate(0.0f, Random.Range(0.0f, 360.0f), 0.0f);
             // The templates may be inactive, so each clone is switched on.
             thisWorldObj.SetActive(true);
