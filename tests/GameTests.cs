@@ -174,7 +174,7 @@ public class GameTests
         Console.SetOut(log);
         Assert.Equal("HIGH SCORES", Die("http://127.0.0.1:5089/"));
         Console.SetOut(console);
-        Assert.Contains("5089", log.ToString());
+        Assert.Contains("127.0.0.1:5089", log.ToString());
     }
 
     [Fact]
